@@ -146,7 +146,10 @@ namespace RTCPNetImprovements
                 {
                     networkedBehaviourIndex = NetworkUpdateManager.GetUniqueBehaviourIndex();
                 }
-                // Registered with NetworkUpdateManager; RMessage_DestroyBlock removes it again.
+                // The behaviour takes the message's indexes, so host and peers register it alike
+                // with NetworkUpdateManager; RMessage_DestroyBlock removes it again.
+                placementBlock.networkedBehaviour.ObjectIndex = networkedObjectIndex;
+                placementBlock.networkedBehaviour.BehaviourIndex = networkedBehaviourIndex;
                 NetworkUpdateManager.AddBehaviour(placementBlock.networkedBehaviour);
             }
             if (placementBlock.buildableItem.UniqueName.Contains("Foundation"))
