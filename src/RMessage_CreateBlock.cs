@@ -120,7 +120,7 @@ namespace RTCPNetImprovements
             // right after parenting to place the block relative to the pivot.
             Block placementBlock = UnityEngine.Object.Instantiate<Block>(prefab, LocalPosition, prefab.transform.rotation, SingletonGeneric<GameManager>.Singleton.lockedPivot);
             placementBlock.transform.localPosition = LocalPosition;
-            placementBlock.transform.eulerAngles = LocalEuler;
+            placementBlock.transform.localEulerAngles = LocalEuler;
 
 
             List<Block> placedBlocks = BlockCreator.GetPlacedBlocks();

@@ -1,7 +1,8 @@
 /*
  * Stand-in for the Unity engine (UnityEngine), which the game supplies: only the members that src/
- * calls, plus the few that the host's part needs to set the world up. Parents are never rotated
- * here, so a Quaternion just keeps its Euler angles and a parent only moves its children.
+ * calls, plus the few that the host's part needs to set the world up. A Quaternion just keeps its
+ * Euler angles, and a parent's angles add to its children's, which holds for turns about one axis;
+ * a parent moves its children but does not turn their positions.
  */
 using System;
 using System.Collections.Generic;
@@ -192,13 +193,18 @@ namespace UnityEngine
 
         public Quaternion rotation
         {
-            get { return this.localRotation; }
-            set { this.localRotation = value; }
+            get { return this.parent == null ? this.localRotation : Quaternion.Euler(this.parent.rotation.eulerAngles + this.localRotation.eulerAngles); }
+            set { this.localRotation = this.parent == null ? value : Quaternion.Euler(value.eulerAngles - this.parent.rotation.eulerAngles); }
         }
 
         public Vector3 eulerAngles
         {
             set { this.rotation = Quaternion.Euler(value); }
+        }
+
+        public Vector3 localEulerAngles
+        {
+            set { this.localRotation = Quaternion.Euler(value); }
         }
     }
 

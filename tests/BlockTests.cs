@@ -31,6 +31,9 @@ namespace RTCPNetImprovements.Tests
             Assert.Equal((block.transform.position, block.ObjectIndex), (peerBlock.transform.position, peerBlock.ObjectIndex));
             Assert.Equal((message.networkedObjectIndex, message.networkedBehaviourIndex), (peerBlock.networkedBehaviour.ObjectIndex, peerBlock.networkedBehaviour.BehaviourIndex));
             Assert.Same(peerBlock.networkedBehaviour, NetworkUpdateManager.behaviours[message.networkedBehaviourIndex]);
+
+            this.pivot.localRotation = Quaternion.Euler(new Vector3(0, 30, 0));
+            Assert.Equal(new Vector3(0, 90, 0), message.Execute().transform.localRotation.eulerAngles);
         }
 
         [Fact]
