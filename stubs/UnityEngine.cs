@@ -197,11 +197,6 @@ namespace UnityEngine
             set { this.localRotation = this.parent == null ? value : Quaternion.Euler(value.eulerAngles - this.parent.rotation.eulerAngles); }
         }
 
-        public Vector3 eulerAngles
-        {
-            set { this.rotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 localEulerAngles
         {
             set { this.localRotation = Quaternion.Euler(value); }
