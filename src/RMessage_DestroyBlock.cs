@@ -31,9 +31,9 @@ namespace RTCPNetImprovements
                     NetworkUpdateManager.RemoveBehaviour(block.networkedBehaviour);
                 }
                 UnityEngine.Object.DestroyImmediate(block.gameObject);
-                var listy = BlockCreator.GetPlacedBlocks();
-                listy.Remove(block);
-                HarmonyLib.Traverse.Create(typeof(BlockCreator)).Field("placedBlocks").SetValue(listy);
+                var placedBlocks = BlockCreator.GetPlacedBlocks();
+                placedBlocks.Remove(block);
+                HarmonyLib.Traverse.Create(typeof(BlockCreator)).Field("placedBlocks").SetValue(placedBlocks);
             }
         }
     }
