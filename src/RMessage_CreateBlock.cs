@@ -108,8 +108,6 @@ namespace RTCPNetImprovements
                 return null;
             }
 
-            bool placeable = targetItem.settings_buildable.Placeable;
-
             Block prefab = targetItem.settings_buildable.GetBlockPrefab(this.dpsType);
             if (prefab == null)
             {

@@ -104,7 +104,6 @@ public class Item_Base
 
 public class BuildableSettings
 {
-    public bool Placeable;
     public Dictionary<DPS, Block> prefabs = new Dictionary<DPS, Block>();
 
     public Block GetBlockPrefab(DPS dpsType)
